@@ -714,6 +714,7 @@ public class gamemanager : MonoBehaviour
     #region[Rewarded]
     public void ShowRewardedVideo()
     {
+        FindObjectOfType<AdsManager>().ShowRewardedVideo();
     }
     public void DoNotShowRewardedVideo()
     {
