@@ -297,7 +297,7 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started && Alive(b)))
+            foreach (MonoBehaviour b in behaviours.Where(b => b.started && Alive(b)))
             {
                 Send(b, "Update");
             }
