@@ -39,7 +39,8 @@ public static class Program
             switch (word[0])
             {
                 case "wait":
-                    for (float t = Step / 2; t < float.Parse(word[1], CultureInfo.InvariantCulture); t += Step)
+                    float seconds = float.Parse(word[1], CultureInfo.InvariantCulture);
+                    for (float t = Step / 2; t < seconds; t += Step)
                     {
                         Host.Frame(Step);
                     }
