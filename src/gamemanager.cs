@@ -377,7 +377,7 @@ public class gamemanager : MonoBehaviour
             }
         }
 
-        if (carCount == PlayerPrefs.GetInt("L_car" + level))
+        if (carCount >= PlayerPrefs.GetInt("L_car" + level))
         {
             StartCoroutine(completelevel());
         }
@@ -397,11 +397,11 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator grassRunTrain()
+    IEnumerator grassRunTrain(int l)
     {
         Debug.Log("24");
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
-        StartCoroutine(grassTrainParticle());
+        StartCoroutine(grassTrainParticle(l));
         grasstrainList[l].SetActive(true);
     }
     int l;
@@ -409,16 +409,16 @@ public class gamemanager : MonoBehaviour
     {
         l = y;
         Debug.Log("23");
-        StartCoroutine(grassRunTrain());
+        StartCoroutine(grassRunTrain(l));
     }
 
     #endregion
 
     #region[Snow]
-    IEnumerator snowRunTrain()
+    IEnumerator snowRunTrain(int k)
     {
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
-        StartCoroutine(snowTrainParticle());
+        StartCoroutine(snowTrainParticle(k));
         snowtrainList[k].SetActive(true);
     }
 
@@ -432,7 +432,7 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator snowTrainParticle()
+    IEnumerator snowTrainParticle(int k)
     {
         train_particles[k].SetActive(true);
         FindObjectOfType<SoundManager>().trainhornClip();
@@ -447,7 +447,7 @@ public class gamemanager : MonoBehaviour
     public void snow_train_run(int y)
     {
         k = y;
-        StartCoroutine(snowRunTrain());
+        StartCoroutine(snowRunTrain(k));
     }
     #endregion
 
@@ -462,22 +462,22 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator desertRunTrain()
+    IEnumerator desertRunTrain(int l)
     {
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
-        StartCoroutine(desertTrainParticle());
+        StartCoroutine(desertTrainParticle(l));
         deserttrainList[l].SetActive(true);
     }
 
     public void desert_train_run(int y)
     {
         l = y;
-        StartCoroutine(desertRunTrain());
+        StartCoroutine(desertRunTrain(l));
     }
     #endregion
 
     #region[RunTime]
-    IEnumerator grassTrainParticle()
+    IEnumerator grassTrainParticle(int l)
     {
         train_grass_particles[l].SetActive(true);
         FindObjectOfType<SoundManager>().trainhornClip();
@@ -488,7 +488,7 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator desertTrainParticle()
+    IEnumerator desertTrainParticle(int l)
     {
         train_desert_particles[l].SetActive(true);
         FindObjectOfType<SoundManager>().trainhornClip();
@@ -558,6 +558,7 @@ public class gamemanager : MonoBehaviour
     public void right_train2_active()
     {
         int tislist2 = Random.Range(0, 4);
+        ty = false;
 
         for (int i = 0; i < trainList1.Count; i++)
         {
@@ -1047,7 +1048,7 @@ public class gamemanager : MonoBehaviour
     IEnumerator doubletrainvalues()
     {
         k = Random.Range(0, 2);
-        snowRunTrain();
+        StartCoroutine(snowRunTrain(k));
         yield return new WaitForSeconds(1f);
         T1 = Random.Range(0, 2);
     }

@@ -29,6 +29,7 @@ public class truck2 : MonoBehaviour
         if (other.gameObject.CompareTag("car"))
         {
             check = false;
+            StopAllCoroutines();
         }
         if (other.gameObject.CompareTag("break"))
         {
@@ -45,8 +46,7 @@ public class truck2 : MonoBehaviour
     {
         if (other.gameObject.CompareTag("car"))
         {
-            // Each car exit starts its own 1.2 second delay, and a car entered meanwhile is undone
-            // when a delay ends.
+            // Each car exit starts its own 1.2 second delay; a car that enters meanwhile cancels it.
             StartCoroutine(Example());
         }
         if (other.gameObject.CompareTag("break"))

@@ -174,6 +174,11 @@ namespace UnityEngine
             Host.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Host.StopCoroutines(this);
+        }
+
         public void Invoke(string methodName, float time)
         {
             StartCoroutine(InvokeLater(methodName, time));
@@ -348,6 +353,11 @@ namespace UnityEngine
             Coroutine c = new Coroutine { owner = owner, body = body };
             coroutines.Add(c);
             Resume(c);
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            coroutines.RemoveAll(c => c.owner == owner);
         }
 
         static void Resume(Coroutine c)

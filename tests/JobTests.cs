@@ -196,12 +196,13 @@ public class JobTests : World
     public void A_train_run_warns_sounds_and_shows_its_pooled_train_and_threeeee_runs_one_a_second_later()
     {
         gamemanager gm = Level(1);
-        Do("wait 7", "button gamemanager grass_train_run 2", "wait 3.9");
-        Assert.False(gm.grasstrainList[2].activeSelf);
+        Do("wait 7", "button gamemanager grass_train_run 1", "button gamemanager grass_train_run 2", "wait 3.9");
+        Assert.False(gm.grasstrainList[1].activeSelf || gm.grasstrainList[2].activeSelf);
         int horns = Host.log.Count(l => l == "SoundManager plays trainhorn");
         Do("wait 2.2");
+        Assert.True(gm.grasstrainList[1].activeSelf && gm.train_grass_particles[1].activeSelf);
         Assert.True(gm.grasstrainList[2].activeSelf && gm.train_grass_particles[2].activeSelf);
-        Assert.Equal(horns + 1, Host.log.Count(l => l == "SoundManager plays trainhorn"));
+        Assert.Equal(horns + 2, Host.log.Count(l => l == "SoundManager plays trainhorn"));
         Do("wait 4");
         Assert.False(gm.train_grass_particles[2].activeSelf);
         int runs = Host.log.Count(l => l == "23");
@@ -226,6 +227,12 @@ public class JobTests : World
         gm.trainList1.ForEach(t => t.SetActive(false));
         Do("wait 6.1");
         Assert.Single(gm.trainList1, t => t.activeSelf);
+        gm.trainlist3.ForEach(t => t.SetActive(false));
+        Do("button gamemanager right_train2_active");
+        Assert.DoesNotContain(gm.trainlist3, t => t.activeSelf);
+        gm.trainList1.ForEach(t => t.SetActive(false));
+        Do("button gamemanager right_train2_active");
+        Assert.Single(gm.trainlist3, t => t.activeSelf);
     }
 
     [Fact]
@@ -242,8 +249,8 @@ public class JobTests : World
     [Fact]
     public void Reaching_the_target_fades_once_to_levelcomplete_2_seconds_later()
     {
-        gamemanager gm = Level(1, target: 1);
-        gm.carCount = 1;
+        gamemanager gm = Level(1, target: 3);
+        gm.carCount = 4;
         Do("wait 1.9");
         Assert.Null(Get<Fader>());
         Do("wait 0.2");

@@ -78,6 +78,11 @@ public class RuleTests : World
         Do("wait 0.1");
         Assert.False(car.check);
         other.SetActive(false);
+        Do("wait 0.5");
+        other.SetActive(true);
+        Do("wait 1");
+        Assert.False(car.check);
+        other.SetActive(false);
         Do("wait 1.1");
         Assert.False(car.check);
         Do("wait 0.2");
