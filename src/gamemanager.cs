@@ -397,29 +397,27 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator grassRunTrain(int l)
+    IEnumerator grassRunTrain(int track)
     {
         Debug.Log("24");
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
-        StartCoroutine(grassTrainParticle(l));
-        grasstrainList[l].SetActive(true);
+        StartCoroutine(grassTrainParticle(track));
+        grasstrainList[track].SetActive(true);
     }
-    int l;
-    public void grass_train_run(int y)
+    public void grass_train_run(int track)
     {
-        l = y;
         Debug.Log("23");
-        StartCoroutine(grassRunTrain(l));
+        StartCoroutine(grassRunTrain(track));
     }
 
     #endregion
 
     #region[Snow]
-    IEnumerator snowRunTrain(int k)
+    IEnumerator snowRunTrain(int track)
     {
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
-        StartCoroutine(snowTrainParticle(k));
-        snowtrainList[k].SetActive(true);
+        StartCoroutine(snowTrainParticle(track));
+        snowtrainList[track].SetActive(true);
     }
 
     void snowTrainIns()
@@ -432,9 +430,9 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator snowTrainParticle(int k)
+    IEnumerator snowTrainParticle(int track)
     {
-        train_particles[k].SetActive(true);
+        train_particles[track].SetActive(true);
         FindObjectOfType<SoundManager>().trainhornClip();
         yield return new WaitForSeconds(4f);
         foreach (GameObject go in train_particles)
@@ -443,11 +441,9 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    int k;
-    public void snow_train_run(int y)
+    public void snow_train_run(int track)
     {
-        k = y;
-        StartCoroutine(snowRunTrain(k));
+        StartCoroutine(snowRunTrain(track));
     }
     #endregion
 
@@ -462,24 +458,23 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator desertRunTrain(int l)
+    IEnumerator desertRunTrain(int track)
     {
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
-        StartCoroutine(desertTrainParticle(l));
-        deserttrainList[l].SetActive(true);
+        StartCoroutine(desertTrainParticle(track));
+        deserttrainList[track].SetActive(true);
     }
 
-    public void desert_train_run(int y)
+    public void desert_train_run(int track)
     {
-        l = y;
-        StartCoroutine(desertRunTrain(l));
+        StartCoroutine(desertRunTrain(track));
     }
     #endregion
 
     #region[RunTime]
-    IEnumerator grassTrainParticle(int l)
+    IEnumerator grassTrainParticle(int track)
     {
-        train_grass_particles[l].SetActive(true);
+        train_grass_particles[track].SetActive(true);
         FindObjectOfType<SoundManager>().trainhornClip();
         yield return new WaitForSeconds(4f);
         foreach (GameObject go in train_grass_particles)
@@ -488,9 +483,9 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator desertTrainParticle(int l)
+    IEnumerator desertTrainParticle(int track)
     {
-        train_desert_particles[l].SetActive(true);
+        train_desert_particles[track].SetActive(true);
         FindObjectOfType<SoundManager>().trainhornClip();
         yield return new WaitForSeconds(4f);
         foreach (GameObject go in train_desert_particles)
@@ -1047,8 +1042,7 @@ public class gamemanager : MonoBehaviour
     #region[Conditions]
     IEnumerator doubletrainvalues()
     {
-        k = Random.Range(0, 2);
-        StartCoroutine(snowRunTrain(k));
+        StartCoroutine(snowRunTrain(Random.Range(0, 2)));
         yield return new WaitForSeconds(1f);
         T1 = Random.Range(0, 2);
     }
