@@ -44,7 +44,7 @@ public class gamemanager : MonoBehaviour
 
     //Desert
     public GameObject[] desertBarriers;
-    int x;
+    int clickedBarrier;
 
     //Camera
     public Camera[] cam;
@@ -86,7 +86,7 @@ public class gamemanager : MonoBehaviour
         camera = cam[1];
 
         snowTrainIns();
-        StartCoroutine(grasstrainfrstcall());
+        StartCoroutine(firsttraincall());
 
         if (level >= 5)
         {
@@ -112,7 +112,7 @@ public class gamemanager : MonoBehaviour
         camera = cam[2];
 
         desertTrainIns();
-        StartCoroutine(grasstrainfrstcall());
+        StartCoroutine(firsttraincall());
 
         if (level >= 5)
         {
@@ -138,9 +138,9 @@ public class gamemanager : MonoBehaviour
 
         camera = cam[0];
 
-        StartCoroutine(tutiroalpanel());
+        StartCoroutine(showtutorialpanel());
         grassTrainIns();
-        StartCoroutine(grasstrainfrstcall());
+        StartCoroutine(firsttraincall());
 
         if (level >= 5)
         {
@@ -312,12 +312,12 @@ public class gamemanager : MonoBehaviour
                         }
                         else if (PlayerPrefs.GetInt("environment") == 2)
                         {
-                            x = 0;
+                            clickedBarrier = 0;
                             snowbarrierClick();
                         }
                         else if(PlayerPrefs.GetInt("environment") == 3)
                         {
-                            x = 0;
+                            clickedBarrier = 0;
                             Debug.Log("dadasss");
                             desertbarrierClick();
                         }
@@ -330,12 +330,12 @@ public class gamemanager : MonoBehaviour
                         }
                         else if (PlayerPrefs.GetInt("environment") == 2)
                         {
-                            x = 1;
+                            clickedBarrier = 1;
                             snowbarrierClick();
                         }
                         else if (PlayerPrefs.GetInt("environment") == 3)
                         {
-                            x = 1;
+                            clickedBarrier = 1;
                             desertbarrierClick();
                         }
                     }
@@ -347,12 +347,12 @@ public class gamemanager : MonoBehaviour
                         }
                         else if (PlayerPrefs.GetInt("environment") == 2)
                         {
-                            x = 2;
+                            clickedBarrier = 2;
                             snowbarrierClick();
                         }
                         else if (PlayerPrefs.GetInt("environment") == 3)
                         {
-                            x = 2;
+                            clickedBarrier = 2;
                             desertbarrierClick();
                         }
                     }
@@ -364,12 +364,12 @@ public class gamemanager : MonoBehaviour
                         }
                         else if (PlayerPrefs.GetInt("environment") == 2)
                         {
-                            x = 3;
+                            clickedBarrier = 3;
                             snowbarrierClick();
                         }
                         else if (PlayerPrefs.GetInt("environment") == 3)
                         {
-                            x = 3;
+                            clickedBarrier = 3;
                             desertbarrierClick();
                         }
                     }
@@ -524,13 +524,13 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator waitngrighttrain()
+    IEnumerator waitingrighttrain()
     {
         yield return new WaitForSeconds(Random.Range(train1_minRange, train1_maxRange));
         right_train_active();
     }
 
-    IEnumerator waitngright2_train()
+    IEnumerator waitingright2_train()
     {
         yield return new WaitForSeconds(Random.Range(20, 25));
         right_train2_active();
@@ -538,42 +538,42 @@ public class gamemanager : MonoBehaviour
 
     public void right_train_active()
     {
-        int tislist1 = Random.Range(0, 4);
+        int trainIndex = Random.Range(0, 4);
 
-        if (trainList1[tislist1].gameObject.active == false)
+        if (trainList1[trainIndex].gameObject.active == false)
         {
             StartCoroutine(leftarrow());
-            trainList1[tislist1].gameObject.SetActive(true);
+            trainList1[trainIndex].gameObject.SetActive(true);
         }
-        StartCoroutine(waitngrighttrain());
+        StartCoroutine(waitingrighttrain());
     }
 
-    bool ty;
+    bool rightTrainRunning;
 
     public void right_train2_active()
     {
-        int tislist2 = Random.Range(0, 4);
-        ty = false;
+        int trainIndex = Random.Range(0, 4);
+        rightTrainRunning = false;
 
         for (int i = 0; i < trainList1.Count; i++)
         {
             if (trainList1[i].gameObject.activeInHierarchy)
             {
-                ty = true;
+                rightTrainRunning = true;
             }
         }
-        if (ty == false)
+        if (rightTrainRunning == false)
         {
-            if (trainlist3[tislist2].gameObject.active == false)
+            if (trainlist3[trainIndex].gameObject.active == false)
             {
                 StartCoroutine(leftarrow());
-                trainlist3[tislist2].gameObject.SetActive(true);
+                trainlist3[trainIndex].gameObject.SetActive(true);
             }
-            StartCoroutine(waitngright2_train());
+            StartCoroutine(waitingright2_train());
         }
-        else if (ty == true)
+        else if (rightTrainRunning == true)
         {
-            StartCoroutine(waitngright2_train());
+            StartCoroutine(waitingright2_train());
         }
     }
 
@@ -597,12 +597,12 @@ public class gamemanager : MonoBehaviour
 
     public void left_train_active()
     {
-        int tislist2 = Random.Range(0, 4);
+        int trainIndex = Random.Range(0, 4);
 
-        if (trainlist2[tislist2].gameObject.active == false)
+        if (trainlist2[trainIndex].gameObject.active == false)
         {
             StartCoroutine(rightarrow());
-            trainlist2[tislist2].gameObject.SetActive(true);
+            trainlist2[trainIndex].gameObject.SetActive(true);
         }
     }
 
@@ -729,7 +729,7 @@ public class gamemanager : MonoBehaviour
     #region[Snow]
     public void snowbarrierClick()
     {
-        if (counter1 == 0 && x == 0)
+        if (counter1 == 0 && clickedBarrier == 0)
         {
             barrierupclip();
             redlight[2].SetActive(false);
@@ -737,7 +737,7 @@ public class gamemanager : MonoBehaviour
             counter1 = 1;
             snowBarriers[0].GetComponent<Animation>().Play("up");
         }
-        else if (counter1 == 1 && x == 0)
+        else if (counter1 == 1 && clickedBarrier == 0)
         {
             barriercloseclip();
             redlight[2].SetActive(true);
@@ -746,7 +746,7 @@ public class gamemanager : MonoBehaviour
             snowBarriers[0].GetComponent<Animation>().Play("down");
         }
 
-        if (counter2 == 0 && x == 1)
+        if (counter2 == 0 && clickedBarrier == 1)
         {
             barrierupclip();
             Debug.Log("ray");
@@ -755,7 +755,7 @@ public class gamemanager : MonoBehaviour
             counter2 = 1;
             snowBarriers[1].GetComponent<Animation>().Play("up");
         }
-        else if (counter2 == 1 && x == 1)
+        else if (counter2 == 1 && clickedBarrier == 1)
         {
             barriercloseclip();
             redlight[3].SetActive(true);
@@ -764,25 +764,25 @@ public class gamemanager : MonoBehaviour
             snowBarriers[1].GetComponent<Animation>().Play("down");
         }
 
-        if (counter3 == 0 && x == 2)
+        if (counter3 == 0 && clickedBarrier == 2)
         {
             barrierupclip();
             counter3 = 1;
             snowBarriers[2].GetComponent<Animation>().Play("up");
         }
-        else if (counter3 == 1 && x == 2)
+        else if (counter3 == 1 && clickedBarrier == 2)
         {
             barriercloseclip();
             counter3 = 0;
             snowBarriers[2].GetComponent<Animation>().Play("down");
         }
-        if (counter4 == 0 && x == 3)
+        if (counter4 == 0 && clickedBarrier == 3)
         {
             barrierupclip();
             counter4 = 1;
             snowBarriers[3].GetComponent<Animation>().Play("up");
         }
-        else if (counter4 == 1 && x == 3)
+        else if (counter4 == 1 && clickedBarrier == 3)
         {
             barriercloseclip();
             counter4 = 0;
@@ -794,7 +794,7 @@ public class gamemanager : MonoBehaviour
     #region[Desert]
     public void desertbarrierClick()
     {
-        if (counter1 == 0 && x == 0)
+        if (counter1 == 0 && clickedBarrier == 0)
         {
             barrierupclip();
             redlight[4].SetActive(false);
@@ -802,7 +802,7 @@ public class gamemanager : MonoBehaviour
             counter1 = 1;
             desertBarriers[0].GetComponent<Animation>().Play("up");
         }
-        else if (counter1 == 1 && x == 0)
+        else if (counter1 == 1 && clickedBarrier == 0)
         {
             barriercloseclip();
             redlight[4].SetActive(true);
@@ -811,7 +811,7 @@ public class gamemanager : MonoBehaviour
             desertBarriers[0].GetComponent<Animation>().Play("down");
         }
 
-        if (counter2 == 0 && x == 1)
+        if (counter2 == 0 && clickedBarrier == 1)
         {
             barrierupclip();
             Debug.Log("ray");
@@ -820,7 +820,7 @@ public class gamemanager : MonoBehaviour
             counter2 = 1;
             desertBarriers[1].GetComponent<Animation>().Play("up");
         }
-        else if (counter2 == 1 && x == 1)
+        else if (counter2 == 1 && clickedBarrier == 1)
         {
             barriercloseclip();
             redlight[5].SetActive(true);
@@ -829,25 +829,25 @@ public class gamemanager : MonoBehaviour
             desertBarriers[1].GetComponent<Animation>().Play("down");
         }
 
-        if (counter3 == 0 && x == 2)
+        if (counter3 == 0 && clickedBarrier == 2)
         {
             barrierupclip();
             counter3 = 1;
             desertBarriers[2].GetComponent<Animation>().Play("up");
         }
-        else if (counter3 == 1 && x == 2)
+        else if (counter3 == 1 && clickedBarrier == 2)
         {
             barriercloseclip();
             counter3 = 0;
             desertBarriers[2].GetComponent<Animation>().Play("down");
         }
-        if (counter4 == 0 && x == 3)
+        if (counter4 == 0 && clickedBarrier == 3)
         {
             barrierupclip();
             counter4 = 1;
             desertBarriers[3].GetComponent<Animation>().Play("up");
         }
-        else if (counter4 == 1 && x == 3)
+        else if (counter4 == 1 && clickedBarrier == 3)
         {
             barriercloseclip();
             counter4 = 0;
@@ -907,7 +907,7 @@ public class gamemanager : MonoBehaviour
     #endregion
 
     #region[Delay]
-    IEnumerator tutiroalpanel()
+    IEnumerator showtutorialpanel()
     {
         yield return new WaitForSeconds(.1f);
         if (level == 1)
@@ -918,7 +918,7 @@ public class gamemanager : MonoBehaviour
         }
     }
 
-    IEnumerator grasstrainfrstcall()
+    IEnumerator firsttraincall()
     {
         if (PlayerPrefs.GetInt("environment") == 1)
         {
