@@ -47,14 +47,14 @@ public class truck2 : MonoBehaviour
         if (other.gameObject.CompareTag("car"))
         {
             // Each car exit starts its own 1.2 second delay; a car that enters meanwhile cancels it.
-            StartCoroutine(Example());
+            StartCoroutine(GoAfterDelay());
         }
         if (other.gameObject.CompareTag("break"))
         {
             check = true;
         }
     }
-    IEnumerator Example()
+    IEnumerator GoAfterDelay()
     {
         yield return new WaitForSeconds(1.2f);
         check = true;
