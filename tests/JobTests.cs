@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, from its start as the example joins it.
+/// One test for each thing that the game does, from its start as the example joins it.
 /// </summary>
 public class JobTests : World
 {
