@@ -103,7 +103,7 @@ public static class Scenes
         gm.right_arrow = Make("RightArrow", active: false);
 
         gm.cam = new Camera[3];
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < gm.cam.Length; i++)
         {
             gm.cam[i] = Make("Camera" + (i + 1), null, new Vector3(5, 50, 30)).AddComponent<Camera>();
         }
@@ -131,7 +131,7 @@ public static class Scenes
         gm.snowBarriers = new GameObject[4];
         gm.desertBarriers = new GameObject[4];
         GameObject[] grassBarriers = new GameObject[4];
-        for (int e = 0; e < 3; e++)
+        for (int e = 0; e < gm.environmentpanel.Length; e++)
         {
             Environment(gm, e, new[] { grassBarriers, gm.snowBarriers, gm.desertBarriers }[e]);
         }
@@ -150,7 +150,7 @@ public static class Scenes
     static void Environment(gamemanager gm, int e, GameObject[] barriers)
     {
         GameObject panel = gm.environmentpanel[e] = Make(new[] { "Grass", "Snow", "Desert" }[e] + "Panel");
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < barriers.Length; i++)
         {
             Vector3 down = new Vector3(i < 2 ? 0 : 10, 1, i == 0 || i == 3 ? 10 : 36);
             barriers[i] = Box("B" + (i + 1), panel, down, new Vector3(4, 2, 1), "break", true);
